@@ -20,6 +20,7 @@ public class Tests
         List<int> ports = new List<int>(); ProxyParserMaster master = new ProxyParserMaster();
         master.StartParsing((host, port) => { lock (ports) { ports.Add(port); } });
         WaitFor(() => master.ActiveParsingThreads == 0);
+        master.StartParsing(delegate { }); WaitFor(() => master.ActiveParsingThreads == 0);
         ports.Sort();
         Assert.Equal(new[] { 38081, 38082, 38083, 38084, 38103, 38104, 38105, 38106, 38107, 38108, 38109, 38110 }, ports);
     }

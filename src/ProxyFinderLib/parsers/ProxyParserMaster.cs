@@ -9,7 +9,7 @@ namespace ProxyFinderLib.parsers
     /// </summary>
     public class ProxyParserMaster
     {
-        private List<IParser> parsers; private int activeParsingThreads;
+        private List<IParser> parsers; private int activeParsingThreads; private NewProxyFoundDelegate proxyFound;
         public ProxyParserMaster()
         {
             SetActiveParsingThreads(0); parsers = new List<IParser>(); parsers.Add(new PagedProxyFetcher()); parsers.Add(new ProxyListFetcher()); parsers.Add(new ProxySourceParser3()); parsers.Add(new ProxySourceParser4()); parsers.Add(new ProxySourceParser5()); parsers.Add(new ProxySourceParser6()); parsers.Add(new ProxySourceParser7()); parsers.Add(new ProxySourceParser8()); parsers.Add(new ProxySourceParser9()); parsers.Add(new ProxySourceParser10());
@@ -33,6 +33,7 @@ namespace ProxyFinderLib.parsers
             SetActiveParsingThreads(parsers.Count);
             foreach (IParser parser in parsers)
             {
+                parser.UnOnParsingFinishedEvent(OnParserFinished); parser.UnOnNewProxyFoundEvent(OnProxyFound); parser.UnOnNewProxyFoundEvent(proxyFound);
                 // Our own finished handler is attached before StartParsing so that every
                 // completion is counted.
                 parser.OnParsingFinishedEvent(new ParsingFinishedDelegate(OnParserFinished));
@@ -42,6 +43,7 @@ namespace ProxyFinderLib.parsers
                 parser.OnNewProxyFoundEvent(proxyFoundDelegate);
                 parser.StartParsing();
             }
+            proxyFound = proxyFoundDelegate;
         }
         public void AbortParsing() { foreach (IParser parser in parsers) { parser.AbortParsing(); } }
     }
