@@ -36,8 +36,8 @@ namespace ProxyFinderLib.parsers
                 parser.UnOnParsingFinishedEvent(OnParserFinished); parser.UnOnNewProxyFoundEvent(OnProxyFound); parser.UnOnNewProxyFoundEvent(proxyFound);
                 // Our own finished handler is attached before StartParsing so that every
                 // completion is counted.
-                parser.OnParsingFinishedEvent(new ParsingFinishedDelegate(OnParserFinished));
-                parser.OnNewProxyFoundEvent(new NewProxyFoundDelegate(OnProxyFound));
+                parser.OnParsingFinishedEvent(OnParserFinished);
+                parser.OnNewProxyFoundEvent(OnProxyFound);
                 // The caller's handler is added alongside the internal one, so each found proxy
                 // reaches both.
                 parser.OnNewProxyFoundEvent(proxyFoundDelegate);

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Threading;
-using ProxyFinderLib;
 using System.Windows.Forms;
 
 namespace ProxyFinderLib.tester
@@ -8,14 +7,14 @@ namespace ProxyFinderLib.tester
     public class ProxyTesterMaster
     {
         private List<Thread> threads;
-        private System.Windows.Forms.ContainerControl backgroundWorker; private System.Windows.Forms.ContainerControl sender; private System.Delegate onProxyFound; private System.Delegate onProgress;
+        private ContainerControl backgroundWorker; private ContainerControl sender; private System.Delegate onProxyFound; private System.Delegate onProgress;
         private object syncRoot = new object();
-        public ProxyTesterMaster(System.Windows.Forms.ContainerControl backgrounWorker, System.Windows.Forms.ContainerControl sender, System.Delegate onProxyFound, System.Delegate onProgress) { this.backgroundWorker = backgrounWorker; this.sender = sender; this.onProxyFound = onProxyFound; this.onProgress = onProgress; threads = new List<Thread>(); }
+        public ProxyTesterMaster(ContainerControl backgrounWorker, ContainerControl sender, System.Delegate onProxyFound, System.Delegate onProgress) { this.backgroundWorker = backgrounWorker; this.sender = sender; this.onProxyFound = onProxyFound; this.onProgress = onProgress; threads = new List<Thread>(); }
         /// <summary>
         /// Only threads still running or not yet removed are counted; each thread removes itself
         /// once its test ends.
         /// </summary>
-        public int ActiveThreads { get { int count; lock (syncRoot) { count = threads.Count; } return count; } }
+        public int ActiveThreads { get { lock (syncRoot) { return threads.Count; } } }
         public void Abort()
         {
             lock (syncRoot)
@@ -32,7 +31,7 @@ namespace ProxyFinderLib.tester
         {
             lock (syncRoot)
             {
-                Thread thread = new Thread(new ParameterizedThreadStart(ProxyTesterMaster.TestingThreadProc));
+                Thread thread = new Thread(TestingThreadProc);
                 thread.IsBackground = true;
                 // The thread is added before Start under the same lock, so it cannot remove itself
                 // before it is in the list.
@@ -52,7 +51,7 @@ namespace ProxyFinderLib.tester
             ProxyTesterMaster master = (ProxyTesterMaster)arguments["thiz"];
             Thread thread = (Thread)arguments["thread"];
             // Any failure during a test is swallowed so the thread still reaches RemoveThread.
-            try { XProxy proxy = (XProxy)arguments["proxy"]; master.TestProxy(proxy); } catch (System.Exception) { }
+            try { master.TestProxy((XProxy)arguments["proxy"]); } catch (System.Exception) { }
             master.RemoveThread(thread);
         }
         private void TestProxy(XProxy proxy)
