@@ -3,4 +3,4 @@ using ProxyFinderLib.parsers;
 /// A proxy source that reports found proxies and its own completion through the registered
 /// delegates.
 /// </summary>
-internal interface IParser { void OnParsingFinishedEvent(ParsingFinishedDelegate p0); void UnOnParsingFinishedEvent(ParsingFinishedDelegate p0); void OnNewProxyFoundEvent(NewProxyFoundDelegate p0); void UnOnNewProxyFoundEvent(NewProxyFoundDelegate p0); void StartParsing(); void AbortParsing(); }
+internal interface IParser { void OnParsingFinishedEvent(ParsingFinishedDelegate handler); void UnOnParsingFinishedEvent(ParsingFinishedDelegate handler); void OnNewProxyFoundEvent(NewProxyFoundDelegate handler); void UnOnNewProxyFoundEvent(NewProxyFoundDelegate handler); void StartParsing(); void AbortParsing(); }

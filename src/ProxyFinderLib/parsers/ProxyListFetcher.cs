@@ -11,10 +11,10 @@ namespace ProxyFinderLib.parsers
     internal class ProxyListFetcher : IParser
     {
         private ParsingFinishedDelegate parsingFinished; private NewProxyFoundDelegate newProxyFound; private Thread thread;
-        public void OnParsingFinishedEvent(ParsingFinishedDelegate p0) { parsingFinished += p0; }
-        public void UnOnParsingFinishedEvent(ParsingFinishedDelegate p0) { parsingFinished -= p0; }
-        public void OnNewProxyFoundEvent(NewProxyFoundDelegate p0) { newProxyFound += p0; }
-        public void UnOnNewProxyFoundEvent(NewProxyFoundDelegate p0) { newProxyFound -= p0; }
+        public void OnParsingFinishedEvent(ParsingFinishedDelegate handler) { parsingFinished += handler; }
+        public void UnOnParsingFinishedEvent(ParsingFinishedDelegate handler) { parsingFinished -= handler; }
+        public void OnNewProxyFoundEvent(NewProxyFoundDelegate handler) { newProxyFound += handler; }
+        public void UnOnNewProxyFoundEvent(NewProxyFoundDelegate handler) { newProxyFound -= handler; }
         public void StartParsing() { thread = new Thread(Run); thread.IsBackground = true; thread.Start(); }
         public void AbortParsing() { if (thread != null) { thread.Abort(); } }
         private void Run()
